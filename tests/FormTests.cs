@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+
+namespace telneno.LicenseRequest.Tests
+{
+	public class FormTests
+	{
+		[Fact]
+		public void FormOpensWithTitleDescriptionAndIcon()
+		{
+			using (m_oForm oForm = new m_oForm())
+			using (Form oPlainForm = new Form())
+			{
+				Assert.Equal("D-BOX Motion Engine License Request", oForm.Text);
+				Assert.Contains("Generate file", oForm.Controls["m_oDescriptionLabel"].Text);
+				Assert.NotSame(oPlainForm.Icon, oForm.Icon);
+			}
+		}
+
+		[Fact]
+		public void IdentificationIsHostNameDashSerial()
+		{
+			string sSerial = File.Exists("/sys/class/dmi/id/product_serial") ?
+				File.ReadAllText("/sys/class/dmi/id/product_serial").Trim() :
+				File.ReadAllText("/etc/machine-id").Trim();
+			using (m_oForm oForm = new m_oForm())
+			{
+				Assert.Equal(Environment.MachineName + "-" + sSerial, oForm.Controls["m_oIdentificationText"].Text);
+			}
+		}
+
+		[Fact]
+		public void GenerateButtonNeedsAgreementAccountAndFile()
+		{
+			using (m_oForm oForm = new m_oForm())
+			{
+				CheckBox oAgreement = (CheckBox) oForm.Controls["m_oAgreementCheckbox"];
+				Control oAccount = oForm.Controls["m_oAccountText"];
+				Control oFile = oForm.Controls["m_oFileText"];
+				Control oGenerate = oForm.Controls["m_oGenerateButton"];
+
+				oAccount.Text = "name@example.com";
+				oFile.Text = "/tmp/request.dlr";
+				Assert.False(oGenerate.Enabled);
+				oAgreement.Checked = true;
+				Assert.True(oGenerate.Enabled);
+				oFile.Text = "";
+				Assert.False(oGenerate.Enabled);
+				oAccount.Text = "";
+				oFile.Text = "/tmp/request.dlr";
+				Assert.False(oGenerate.Enabled);
+			}
+		}
+	}
+}
