@@ -21,11 +21,11 @@ namespace telneno.LicenseRequest
 		{
 			string sLibraryPath = Path.Combine(
 				Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location),
-				Environment.Is64BitOperatingSystem ? LIB_NAME64 : LIB_NAME32);
+				Environment.Is64BitProcess ? LIB_NAME64 : LIB_NAME32);
 
 			if (LoadLibrary(sLibraryPath) != IntPtr.Zero)
 			{
-				m_fGenerateRequest = Environment.Is64BitOperatingSystem ?
+				m_fGenerateRequest = Environment.Is64BitProcess ?
 					new Func<string, string, StringBuilder, int, bool>(GenerateLicenceRequest64) :
 					new Func<string, string, StringBuilder, int, bool>(GenerateLicenceRequest32);
 			}
