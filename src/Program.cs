@@ -64,7 +64,7 @@ namespace telneno.LicenseRequest
 
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
-			Application.Run(new m_oForm());
+			Application.Run(new MainForm());
 		}
 	}
 }

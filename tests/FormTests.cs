@@ -10,7 +10,7 @@ namespace telneno.LicenseRequest.Tests
 		[Fact]
 		public void FormOpensWithTitleDescriptionAndIcon()
 		{
-			using (m_oForm oForm = new m_oForm())
+			using (MainForm oForm = new MainForm())
 			using (Form oPlainForm = new Form())
 			{
 				Assert.Equal("D-BOX Motion Engine License Request", oForm.Text);
@@ -25,7 +25,7 @@ namespace telneno.LicenseRequest.Tests
 			string sSerial = File.Exists("/sys/class/dmi/id/product_serial") ?
 				File.ReadAllText("/sys/class/dmi/id/product_serial").Trim() :
 				File.ReadAllText("/etc/machine-id").Trim();
-			using (m_oForm oForm = new m_oForm())
+			using (MainForm oForm = new MainForm())
 			{
 				Assert.Equal(Environment.MachineName + "-" + sSerial, oForm.Controls["m_oIdentificationText"].Text);
 			}
@@ -34,7 +34,7 @@ namespace telneno.LicenseRequest.Tests
 		[Fact]
 		public void GenerateButtonNeedsAgreementAccountAndFile()
 		{
-			using (m_oForm oForm = new m_oForm())
+			using (MainForm oForm = new MainForm())
 			{
 				CheckBox oAgreement = (CheckBox) oForm.Controls["m_oAgreementCheckbox"];
 				Control oAccount = oForm.Controls["m_oAccountText"];

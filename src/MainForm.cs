@@ -9,11 +9,11 @@ using System.Management;
 
 namespace telneno.LicenseRequest
 {
-	public class m_oForm : Form
+	public class MainForm : Form
 	{
 		private LicensePreparationWrapper m_oWrapper;
 
-		public m_oForm()
+		public MainForm()
 		{
 			m_oWrapper = new LicensePreparationWrapper();
 			m_oWrapper.Initialize();
@@ -142,7 +142,7 @@ namespace telneno.LicenseRequest
 
 		private void InitializeComponent()
 		{
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(m_oForm));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainForm));
             this.m_oFileLabel = new System.Windows.Forms.Label();
             this.m_oFileText = new System.Windows.Forms.TextBox();
             this.m_oBrowseButton = new System.Windows.Forms.Button();
@@ -249,7 +249,7 @@ namespace telneno.LicenseRequest
             this.m_oIdentificationText.Size = new System.Drawing.Size(390, 20);
             this.m_oIdentificationText.TabIndex = 2;
             // 
-            // m_oForm
+            // MainForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -267,7 +267,7 @@ namespace telneno.LicenseRequest
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MaximizeBox = false;
-            this.Name = "m_oForm";
+            this.Name = "MainForm";
             this.Text = "D-BOX Motion Engine License Request";
             this.ResumeLayout(false);
             this.PerformLayout();
